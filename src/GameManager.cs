@@ -9,6 +9,8 @@ using UnityEngine.UI;
 /// </summary>
 public class GameManager : MonoBehaviour {
 
+    public enum ScreenName { none, PauseScreen, RateUsScreen, LevelCompleteScreen, LastLevelCompleteScreen }
+
     /// <summary>
     /// Static so the chosen steering mode survives scene reloads.
     /// </summary>

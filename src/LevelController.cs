@@ -813,6 +813,12 @@ public class LevelController : MonoBehaviour {
         GetComponent<StarController>().shouldCheckHit = true;
     }
     public void changeCamera(bool shouldOrbit){
+        if (shouldOrbit) {
+            cameraController.mode = EVP.VehicleCameraController.Mode.MouseOrbit;
+        }
+        else {
+            cameraController.mode = EVP.VehicleCameraController.Mode.SmoothFollow;
+        }
     }
 
     void ConfigureCamera(GameObject vehicle)

@@ -8,7 +8,7 @@ using EVP;
 public class Screen
 {
     
-    public ScreenName _ScreenName;
+    public GameManager.ScreenName _ScreenName;
     public GameObject ScreenObject;
 
 
