@@ -201,6 +201,7 @@ namespace UnityEngine
         private static readonly List<Pending> pending = new List<Pending>();
         private static bool loading;
         private static double now;
+        private static readonly Dictionary<Tuple<Type, string, int>, MethodInfo> methods = new Dictionary<Tuple<Type, string, int>, MethodInfo>();
 
         /// <summary>
         /// Clears the scene, lets build create the new one (its fields set before any behaviour
@@ -382,6 +383,17 @@ namespace UnityEngine
         }
 
         private static MethodInfo Find(Type type, string methodName, int arguments)
+        {
+            Tuple<Type, string, int> key = Tuple.Create(type, methodName, arguments);
+            MethodInfo found;
+            if (!methods.TryGetValue(key, out found))
+            {
+                methods[key] = found = Lookup(type, methodName, arguments);
+            }
+            return found;
+        }
+
+        private static MethodInfo Lookup(Type type, string methodName, int arguments)
         {
             for (; type != null && type != typeof(MonoBehaviour); type = type.BaseType)
             {
