@@ -63,6 +63,7 @@ public class LevelTests
         GameObject drivenCar = levelController.m_Car;
         int carIndex = drivenCar.name[3] - '1';
         Assert.Same(drivenCar, scene.Driven().gameObject);
+        Assert.Same(drivenCar.transform, scene.camera.GetComponent<VehicleCameraController>().target);
         Assert.False(TestScene.IsFrozen(drivenCar));
         Assert.True(TestScene.IsFrozen(levelController.m_Crusher) && TestScene.IsFrozen(scene.dumper));
         Assert.False(scene.soundManager.achievementSound.isPlaying);
