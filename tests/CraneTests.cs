@@ -11,11 +11,6 @@ public class CraneTests
         GameScene.Run(seconds);
     }
 
-    private static float Signed(float angle)
-    {
-        return angle > 180f ? angle - 360f : angle;
-    }
-
     [Fact]
     public void TheCraneStoppedInItsSpotTurnsToOperating()
     {
@@ -44,7 +39,7 @@ public class CraneTests
         Slide(scene.rotateUI, 0.75f, 1.2f);
         Assert.Equal(69f, scene.craneController.RotatingObject.transform.localEulerAngles.y, 3);
         Slide(scene.rotateUI, -1f, 3f);
-        Assert.Equal(-69f, Signed(scene.craneController.RotatingObject.transform.localEulerAngles.y), 3);
+        Assert.Equal(-69f, TestScene.Signed(scene.craneController.RotatingObject.transform.localEulerAngles.y), 3);
         scene.rotateUI.GetComponent<Slider>().value = 0f;
 
         Slide(scene.liftUI, 0.25f, 0.2f);
@@ -53,9 +48,9 @@ public class CraneTests
         scene.liftUI.GetComponent<Slider>().value = 0f;
 
         Slide(scene.elevateUI, 1f, 0.1f);
-        Assert.Equal(0f, Signed(scene.craneController.ElevatingObject.transform.localEulerAngles.x), 3);
+        Assert.Equal(0f, TestScene.Signed(scene.craneController.ElevatingObject.transform.localEulerAngles.x), 3);
         Slide(scene.elevateUI, -1f, 1f);
-        Assert.Equal(-34f, Signed(scene.craneController.ElevatingObject.transform.localEulerAngles.x), 3);
+        Assert.Equal(-34f, TestScene.Signed(scene.craneController.ElevatingObject.transform.localEulerAngles.x), 3);
         Assert.Equal(34f, scene.craneController.LiftObject.transform.localEulerAngles.x, 3);
     }
 

@@ -3,11 +3,6 @@ using Xunit;
 
 public class CrusherTests
 {
-    private static float Signed(float angle)
-    {
-        return angle > 180f ? angle - 360f : angle;
-    }
-
     [Fact]
     public void SwitchOnTiltsSlidesCrushesAndCompletesAfterTheTimeLimit()
     {
@@ -19,7 +14,7 @@ public class CrusherTests
         TestScene.Click(scene.switchBox.Child("SwitchOn"));
         Assert.True(crusher.GetComponent<Animation>().isPlaying);
         GameScene.Run(1f);
-        Assert.True(Signed(crusher.Child("Tray").transform.localEulerAngles.x) < -4f);
+        Assert.True(TestScene.Signed(crusher.Child("Tray").transform.localEulerAngles.x) < -4f);
         Assert.True(scene.soundManager.carCrusherSound.isPlaying);
         float seconds = 1f;
         while (!crusherController.shouldStartCrushing)

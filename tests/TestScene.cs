@@ -33,6 +33,12 @@ public static class TestScene
         GameScene.Run(0.06f);
     }
 
+    /// <summary>An engine angle (0..360) as -180..180, as the game's scripts read it.</summary>
+    public static float Signed(float angle)
+    {
+        return angle > 180f ? angle - 360f : angle;
+    }
+
     public static GameObject Child(this GameObject parent, string name)
     {
         for (int i = 0; i < parent.transform.childCount; i++)
