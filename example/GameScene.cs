@@ -199,6 +199,7 @@ public class GameScene
             GameObject craneParking = Make("CraneParking", level, 20f, 0f, 40f);
             craneParking.AddComponent<CraneParked>().levelObject = levelControllerObject;
             GameObject carParking = Make("CarParking", level, 0f, 0f, 60f);
+            carParking.AddComponent<CarParked>().levelObject = levelControllerObject;
             GameObject dumperParking = Make("DumperParking", level, 20f, 0f, 60f);
             dumperParking.AddComponent<DumperParked>().levelObject = levelControllerObject;
             foreach (GameObject spot in new[] { crusherParking, craneParking, carParking, dumperParking })

@@ -68,7 +68,8 @@ public class LevelTests
         Assert.True(TestScene.IsFrozen(levelController.m_Crusher) && TestScene.IsFrozen(scene.dumper));
         Assert.False(scene.soundManager.achievementSound.isPlaying);
 
-        scene.CompleteTask();
+        TestScene.Send(levelController.m_level.CarParking, "OnTriggerStay", drivenCar);
+        GameScene.Run(0.06f);
         Assert.Equal(Task.CraneOperate, scene.CurrentTask());
         Assert.True(scene.soundManager.achievementSound.isPlaying);
         Assert.False(drivenCar.activeSelf);
@@ -197,6 +198,17 @@ public class LevelTests
         TestScene.Send(spot, "OnTriggerStay", truck);
         Assert.True(scene.levelController.taskComplete);
         Assert.Null(spot.GetComponent<CrusherParked>());
+
+        scene = TestScene.Start(3);
+        GameObject car = scene.levelController.m_Car;
+        car.GetComponent<Rigidbody>().velocity = new Vector3(0.5f, 0f, 0f);
+        TestScene.Send(scene.levelController.m_level.CarParking, "OnTriggerStay", car);
+        GameScene.Run(0.06f);
+        Assert.Equal(Task.CarMove, scene.CurrentTask());
+        car.GetComponent<Rigidbody>().velocity = Vector3.zero;
+        TestScene.Send(scene.levelController.m_level.CarParking, "OnTriggerStay", car);
+        GameScene.Run(0.06f);
+        Assert.Equal(Task.none, scene.CurrentTask());
     }
 
     [Fact]
