@@ -69,6 +69,7 @@ public class CraneController : MonoBehaviour
     public bool isCarCollision = false;
     bool isCollision = false;
     bool shouldRigidbodyFreeze = false;
+    int heldSliders = 0;
     bool isCarChild = false;
     /// <summary>
     /// Rigidbody constraints are rewritten every frame from this flag, so any constraint set
@@ -372,7 +373,7 @@ public class CraneController : MonoBehaviour
 
     /// <summary>
     /// Press and release handlers for the rotate slider; releasing resets the slider to 0 so the
-    /// axis stops, ends the sound and unfreezes the body.
+    /// axis stops, ends the sound and unfreezes the body once no slider is held.
     /// </summary>
     public void RotatePressed(bool isPressed)
     {
@@ -380,13 +381,13 @@ public class CraneController : MonoBehaviour
         {
             gameManagerObject.GetComponent<SoundManager>().PlayCraneOperateSound(false);
             RotatingObjectUI.GetComponent<Slider>().value = 0;
-            // The four sliders share one freeze flag, so releasing any one unfreezes the body even
-            // if another is still held.
-            shouldRigidbodyFreeze = false;
+            // The body stays frozen while another slider is still held.
+            shouldRigidbodyFreeze = --heldSliders > 0;
         }
         else
         {
             gameManagerObject.GetComponent<SoundManager>().PlayCraneOperateSound(true);
+            heldSliders++;
             shouldRigidbodyFreeze = true;
         }
     }
@@ -396,11 +397,12 @@ public class CraneController : MonoBehaviour
         {
             gameManagerObject.GetComponent<SoundManager>().PlayCraneOperateSound(false);
             ForwardObjectUI.GetComponent<Slider>().value = 0;
-            shouldRigidbodyFreeze = false;
+            shouldRigidbodyFreeze = --heldSliders > 0;
         }
         else
         {
             gameManagerObject.GetComponent<SoundManager>().PlayCraneOperateSound(true);
+            heldSliders++;
             shouldRigidbodyFreeze = true;
         }
     }
@@ -410,11 +412,12 @@ public class CraneController : MonoBehaviour
         {
             gameManagerObject.GetComponent<SoundManager>().PlayCraneOperateSound(false);
             LiftObjectUI.GetComponent<Slider>().value = 0;
-            shouldRigidbodyFreeze = false;
+            shouldRigidbodyFreeze = --heldSliders > 0;
         }
         else
         {
             gameManagerObject.GetComponent<SoundManager>().PlayCraneOperateSound(true);
+            heldSliders++;
             shouldRigidbodyFreeze = true;
         }
     }
@@ -424,11 +427,12 @@ public class CraneController : MonoBehaviour
         {
             gameManagerObject.GetComponent<SoundManager>().PlayCraneOperateSound(false);
             ElevatingObjectUI.GetComponent<Slider>().value = 0;
-            shouldRigidbodyFreeze = false;
+            shouldRigidbodyFreeze = --heldSliders > 0;
         }
         else
         {
             gameManagerObject.GetComponent<SoundManager>().PlayCraneOperateSound(true);
+            heldSliders++;
             shouldRigidbodyFreeze = true;
         }
     }

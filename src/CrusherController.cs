@@ -71,9 +71,8 @@ public class CrusherController : MonoBehaviour
                 crusherAngle = crusherAngle > 180 ? crusherAngle - 360 : crusherAngle;
                 float carAngle = carParent.transform.localEulerAngles.x;
                 carAngle = carAngle > 180 ? carAngle - 360 : carAngle;
-                // The "|| shouldStartCrushing == false" part is always true inside this branch, so
-                // the -45 limit never ends the tilt.
-                if (crusherAngle > -45 || shouldStartCrushing == false)
+                // Past the -45 limit the tilt ends and crushing starts.
+                if (crusherAngle > -45)
                 {
                     // The tray tilts 0.1 degree per frame, so the tilt speed depends on frame
                     // rate.
@@ -204,8 +203,11 @@ public class CrusherController : MonoBehaviour
         {
             Particles[i].SetActive(false);
         }
-        // Throws if DumperTruck is null, although Update guards against that case.
-        DumperTruck.GetComponent<DumperController>().shouldFill = false;
+        // DumperTruck may be unassigned, a case Update also guards against.
+        if (DumperTruck != null)
+        {
+            DumperTruck.GetComponent<DumperController>().shouldFill = false;
+        }
     }
     public void TaskComplete()
     {

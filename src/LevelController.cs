@@ -829,10 +829,10 @@ public class LevelController : MonoBehaviour {
             if (viewConfig != null)
             {
                 // When the vehicle's yaw lies between 180 and 360 degrees, the look-at point's
-                // local rotation is reset before the camera is aimed.
+                // local rotation, if there is one, is reset before the camera is aimed.
                 if (vehicle.transform.eulerAngles.y >= 180)
                 {
-                    if (vehicle.transform.eulerAngles.y < 360)
+                    if (vehicle.transform.eulerAngles.y < 360 && viewConfig.lookAtPoint != null)
                     {
                         viewConfig.lookAtPoint.localRotation = Quaternion.Euler(new Vector3(0, 0, 0));
                     }

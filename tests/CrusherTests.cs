@@ -59,6 +59,19 @@ public class CrusherTests
     }
 
     [Fact]
+    public void WithoutADumpTruckTheSwitchesStillWork()
+    {
+        PlayerPrefs.DeleteAll();
+        GameScene scene = GameScene.Load(5);
+        scene.crushers[0].GetComponent<CrusherController>().DumperTruck = null;
+        GameScene.Run(0.1f);
+        TestScene.Click(scene.switchBox.Child("SwitchOn"));
+        Assert.True(scene.crushers[0].GetComponent<Animation>().isPlaying);
+        TestScene.Click(scene.switchBox.Child("SwitchOff"));
+        Assert.False(scene.crushers[0].GetComponent<Animation>().isPlaying);
+    }
+
+    [Fact]
     public void AtLevel6SwitchOnCompletesTheCrushAtOnce()
     {
         GameScene scene = TestScene.Start(6);

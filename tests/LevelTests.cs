@@ -90,8 +90,12 @@ public class LevelTests
         Assert.Same(scene.crushers[1], levelController.m_Car.GetComponent<VehicleDamage>().m_crusher);
         Assert.True(scene.crusherUI.activeSelf && !scene.craneUI.activeSelf);
 
+        // A turned-round dump truck whose view settings have no look-at point: the camera aims at the truck.
+        scene.dumper.GetComponent<VehicleViewConfig>().lookAtPoint = null;
+        scene.dumper.transform.rotation = Quaternion.Euler(new Vector3(0f, 200f, 0f));
         scene.CompleteTask();
         Assert.Equal(Task.DumperMove, scene.CurrentTask());
+        Assert.Same(scene.dumper.transform, scene.camera.GetComponent<VehicleCameraController>().target);
         Assert.Same(scene.dumper, scene.Driven().gameObject);
         Assert.True(levelController.m_level.DumperParking.activeSelf);
         Assert.False(TestScene.IsFrozen(scene.dumper));
