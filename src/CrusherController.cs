@@ -29,11 +29,11 @@ public class CrusherController : MonoBehaviour
     private Animation anim;
     private PlayerController playerController;
     public GameObject[] Particles;
-    private float myTime;
+    private float crushTime;
     /// <summary>
     /// Failsafe: after 50 seconds of crushing the car counts as crushed whatever the tray angle.
     /// </summary>
-    private float someTime = 50f;
+    private float crushTimeLimit = 50f;
 
     void OnEnable()
     {
@@ -55,7 +55,7 @@ public class CrusherController : MonoBehaviour
     }
     void Update()
     {
-        if (myTime >= someTime)
+        if (crushTime >= crushTimeLimit)
         {
             hasCrushed = true;
             shouldStartCrushing = true;
@@ -64,7 +64,7 @@ public class CrusherController : MonoBehaviour
         gameManagerObject.GetComponentInParent<SoundManager>().CarCrusherSound(hasStarted);
         if (hasStarted == true && carParent != null)
         {
-            myTime += Time.deltaTime;
+            crushTime += Time.deltaTime;
             if (shouldStartCrushing == false)
             {
                 float crusherAngle = crusherTray.transform.localEulerAngles.x;
