@@ -68,13 +68,13 @@ public class CraneController : MonoBehaviour
     [HideInInspector]
     public bool isCarCollision = false;
     bool isCollision = false;
-    bool shouldRigidbodyFreeze = false;
-    int heldSliders = 0;
-    bool isCarChild = false;
     /// <summary>
     /// Rigidbody constraints are rewritten every frame from this flag, so any constraint set
     /// elsewhere is overwritten on the next Update.
     /// </summary>
+    bool shouldRigidbodyFreeze = false;
+    int heldSliders = 0;
+    bool isCarChild = false;
     int previousDirection;
     // Use this for initialization
     void OnEnable()
@@ -318,10 +318,10 @@ public class CraneController : MonoBehaviour
         {
             // Lift is done by stretching LiftObject's Y scale between minLift and maxLift instead
             // of moving it.
-            float newPosition = LiftObject.transform.localScale.y + (direction * liftSpeed);
-            if (newPosition >= minLift && newPosition <= maxLift)
+            float newScale = LiftObject.transform.localScale.y + (direction * liftSpeed);
+            if (newScale >= minLift && newScale <= maxLift)
             {
-                LiftObject.transform.localScale = new Vector3(LiftObject.transform.localScale.x, newPosition, LiftObject.transform.localScale.z);
+                LiftObject.transform.localScale = new Vector3(LiftObject.transform.localScale.x, newScale, LiftObject.transform.localScale.z);
                 // Divides the child's local Y scale by its world Y scale so the child keeps a
                 // world height of 1 while its parent stretches.
                 LiftObject.transform.GetChild(0).localScale = new Vector3(LiftObject.transform.GetChild(0).localScale.x, LiftObject.transform.GetChild(0).localScale.y / LiftObject.transform.GetChild(0).lossyScale.y, LiftObject.transform.GetChild(0).localScale.z);
@@ -356,11 +356,11 @@ public class CraneController : MonoBehaviour
         {
             // Elevation is an X rotation, wrapped into -180..180 like Rotate before comparing with
             // minElevation and maxElevation.
-            float newPosition = ElevatingObject.transform.localEulerAngles.x + (direction * elevationSpeed);
-            newPosition = newPosition > 180 ? newPosition - 360 : newPosition;
-            if (newPosition >= minElevation && newPosition <= maxElevation)
+            float newElevation = ElevatingObject.transform.localEulerAngles.x + (direction * elevationSpeed);
+            newElevation = newElevation > 180 ? newElevation - 360 : newElevation;
+            if (newElevation >= minElevation && newElevation <= maxElevation)
             {
-                ElevatingObject.transform.localEulerAngles = new Vector3(newPosition, ElevatingObject.transform.localEulerAngles.y, ElevatingObject.transform.localEulerAngles.z);
+                ElevatingObject.transform.localEulerAngles = new Vector3(newElevation, ElevatingObject.transform.localEulerAngles.y, ElevatingObject.transform.localEulerAngles.z);
                 // GetComponentInParent<Transform> also checks LiftObject itself, so this gets
                 // LiftObject's own transform whenever it has one.
                 GameObject CraneParent = LiftObject.GetComponentInParent<Transform>().gameObject;
