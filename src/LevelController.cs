@@ -334,10 +334,9 @@ public class LevelController : MonoBehaviour {
             // matching child order.
             if (wreckedCar != -1) {
                 Debug.Log("yo");
-                int randomIndex = wreckedCar;
                 m_Car.SetActive(false);
                 for (int i = 0; i < m_CarParent.transform.childCount; i++) {
-                    if (i == randomIndex) {
+                    if (i == wreckedCar) {
                         m_CarParent.transform.GetChild (i).gameObject.SetActive (true);
                         m_Car = m_CarParent.transform.GetChild(i).gameObject;
                     }
@@ -477,8 +476,7 @@ public class LevelController : MonoBehaviour {
     /// matching LevelN method; Invoke with 0 delay runs it on a later frame, not at once.
     /// </summary>
     void SetLevel() {
-        string tmp = "Level" + LevelNumber;
-        Invoke( tmp , 0 );
+        Invoke( "Level" + LevelNumber , 0 );
     }
     
     void Level1() {
@@ -834,7 +832,7 @@ public class LevelController : MonoBehaviour {
                 {
                     if (vehicle.transform.eulerAngles.y < 360 && viewConfig.lookAtPoint != null)
                     {
-                        viewConfig.lookAtPoint.localRotation = Quaternion.Euler(new Vector3(0, 0, 0));
+                        viewConfig.lookAtPoint.localRotation = Quaternion.identity;
                     }
                 }
                 // Falls back to the vehicle's own transform when no look-at point is assigned.

@@ -75,7 +75,7 @@ namespace UnityEngine
             this.value = value;
         }
 
-        internal static Quaternion identity { get { return new Quaternion(Numerics.Quaternion.Identity); } }
+        public static Quaternion identity { get { return new Quaternion(Numerics.Quaternion.Identity); } }
 
         /// <summary>Rotates z degrees about Z, then x about X, then y about Y.</summary>
         public static Quaternion Euler(Vector3 euler)
