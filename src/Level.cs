@@ -29,7 +29,7 @@ public class Level
     public bool hasDumper;
     #endregion
 
-    #region WriteonlyVariables
+    #region ForwardingProperties
     public Transform m_CrusherTransform
     {
         set
